@@ -344,6 +344,8 @@ public class YoutubePageController : PageController
                         button.video = videos[index];
                         button.is360 = true;
                         button.LoadResource();
+                        button.Parent = this;
+                        button.ItemIndex = index;
                     }
                     page.SetActive(false);
                     pages.Add(page.GetComponent<Page>());
