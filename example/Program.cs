@@ -167,6 +167,7 @@ public static class Commands
     {
         if (type == typeof(GameObject)) return Find(text);
         if (type == typeof(BaseEventData)) return new BaseEventData();
+        if (type.IsEnum) return Enum.Parse(type, text);
         return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 

@@ -51,6 +51,7 @@ public class MainMenu : MonoBehaviour
         if (isYoukuInstalled)
         {
             appsView.SetActive(false);
+            youkuPrompt.SetActive(false);
             videoView.SetActive(true);
             galleryView.SetActive(false);
             settingsView.SetActive(false);
@@ -185,6 +186,7 @@ public class MainMenu : MonoBehaviour
         searchView.SetActive(true);
         topView.SetActive(true);
         navigationBar.SetActive(true);
+        youkuPrompt.SetActive(false);
 
         appsText.color = normalNavigationColor;
         galleryText.color = normalNavigationColor;

@@ -16,16 +16,15 @@ public class UpdateCubeTexCoordR : MonoBehaviour {
 		Mesh mesh = GetComponent<MeshFilter>().mesh;
 		Vector2[] uvs = mesh.uv;
 
-        // Only the sphere branch keeps u=0.5 here. The cube branch below overwrites vertices 0 and
-        // 3.
+        // Vertices 0 and 3 start at u=0.5, the left edge of the right half.
         uvs[0].x = HALF;
         uvs[3].x = HALF;
 
 		if (!isSphere) {
-			uvs [0].x = ZERO;
-			uvs [3].x = ZERO;
-			uvs [1].x = HALF;
-			uvs [2].x = HALF;
+			uvs [0].x = HALF;
+			uvs [3].x = HALF;
+			uvs [1].x = ONE;
+			uvs [2].x = ONE;
 		} else {
 			// Samples v 0 to 0.5, the half the left eye skips.
 			GetComponent<Renderer> ().material.SetTextureOffset ("_MainTex", new Vector2 (0, 0));

@@ -245,12 +245,14 @@ public class YoutubePageController : PageController
     }
 
     /// <summary>
-    /// currentChannel is set before the request, so a pause during the request still saves it.
+    /// currentChannel and currentKeyword are set before the request, so a pause during the request
+    /// still saves them.
     /// </summary>
     private void GetYoutubeVideos(string keyword, string channelID)
     {
         DestroyPreviousPages();
         this.currentChannel = channelID;
+        this.currentKeyword = keyword;
         spinner.Play();
         MobileVRSupportLib.SearchByKeywordInChannelWithDetailAsync(keyword, channelID, YOUTUBE_VIDEO_COUNT, 
         delegate (List<Video> videos) 

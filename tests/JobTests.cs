@@ -165,6 +165,7 @@ public class JobTests : AppTest
         TransportControls.instance.SetData(null, VideoSurfaceType.Video360, true);
         Engine.Frame();
         Assert.Equal(new[] { 0f, 0.5f, 0.5f, 0f }, Get<MeshFilter>("VideoPlayer/Surface360L").mesh.uv.Select(v => v.x));
+        Assert.Equal(new[] { 0.5f, 1f, 1f, 0.5f }, Get<MeshFilter>("VideoPlayer/Surface360R").mesh.uv.Select(v => v.x));
     }
 
     [Fact]
