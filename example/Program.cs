@@ -221,6 +221,7 @@ public static class Commands
         if (!go.activeInHierarchy) return;
         string line = new string(' ', depth * 2) + go.name;
         if (go.transform.localPosition.y != 0) line += " y=" + go.transform.localPosition.y;
+        if (go.transform.localScale.x != 1) line += " x-scale " + go.transform.localScale.x;
         foreach (Component component in go.GetComponents<Component>())
         {
             switch (component)
@@ -234,7 +235,7 @@ public static class Commands
                 case MeshRenderer r:
                     Material m = r.material;
                     line += (m.mainTexture != null ? " texture " + m.mainTexture.width + "x" + m.mainTexture.height : string.Empty)
-                        + " offset " + m.offset + " scale " + m.scale + " x-scale " + go.transform.localScale.x;
+                        + " offset " + m.offset + " scale " + m.scale;
                     break;
                 case MediaPlayerCtrl v:
                     line += " " + v.GetCurrentState() + " " + v.GetSeekPosition() + "/" + v.GetDuration() + " ms " + v.GetVideoWidth() + "x" + v.GetVideoHeight();

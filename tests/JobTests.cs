@@ -96,6 +96,8 @@ public class JobTests : AppTest
         Assert.True(Active("Canvas/VideoView/3") && !Active("Canvas/VideoView/2"));
         Run("Canvas/VideoView Previous", "Canvas/VideoView Previous");
         Assert.Equal("3/3", index.text);
+        Run("Canvas/VideoView Next");
+        Assert.Equal("1/3", index.text);
         Offline();
         Run("wait 2.5");
         Assert.Equal(2, Commands.Find("Canvas/VideoView").transform.childCount);
