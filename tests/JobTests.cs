@@ -224,6 +224,8 @@ public class JobTests : AppTest
         Assert.Equal(4, photos);
         Assert.Equal(MobileVRSupportLib.GetMediaItemThumbnail(photo), thumbnail);
         Assert.Equal(File.ReadAllBytes(photo.data), original);
+        Directory.Delete(Path.Combine(device, "DCIM"), true);
+        Assert.Empty(MobileVRSupportLib.GetPhotoFromDevice());
     }
 
     [Fact]
