@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Phone;
 
@@ -28,7 +29,7 @@ namespace com.braribex.mobilevr.support
                 ["folderID"] = Device.Id(Path.GetDirectoryName(file)).ToString(),
                 ["folderPath"] = Path.GetDirectoryName(file)
             }));
-            return new JObject { ["media"] = media }.ToString();
+            return new JObject { ["media"] = media }.ToString(Formatting.None);
         }
 
         public static string getPhotoFromDevice(object context) { return MediaList(true); }
@@ -37,7 +38,7 @@ namespace com.braribex.mobilevr.support
 
         public static void getPhotoVideoFromDeviceAsync(object context)
         {
-            Device.Reply("OnGetPhotoVideoFromDeviceAsync", new JObject { ["photo"] = MediaList(true), ["video"] = MediaList(false) }.ToString());
+            Device.Reply("OnGetPhotoVideoFromDeviceAsync", new JObject { ["photo"] = MediaList(true), ["video"] = MediaList(false) }.ToString(Formatting.None));
         }
 
         /// <summary>A photo scaled down; a video's is a blank placeholder.</summary>

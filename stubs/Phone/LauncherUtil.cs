@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Phone;
 using StbImageSharp;
@@ -24,7 +25,7 @@ namespace com.braribex.mobilevr.support
                 package["iconHeight"] = icon?.Height ?? 0;
                 apps.Add(package);
             }
-            return new JObject { ["apps"] = apps }.ToString();
+            return new JObject { ["apps"] = apps }.ToString(Formatting.None);
         }
 
         public static byte[] getIcon(object context, string packageName)

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Phone;
 
@@ -23,7 +24,7 @@ namespace com.braribex.mobilevr.support
         {
             string[] keys = detail ? plainKeys.Concat(detailKeys).ToArray() : plainKeys;
             JArray list = new JArray(videos.Take(maxCount).Select(v => new JObject(keys.Where(k => v[k] != null).Select(k => new JProperty(k, v[k])))));
-            return new JObject { ["Video"] = list }.ToString();
+            return new JObject { ["Video"] = list }.ToString(Formatting.None);
         }
 
         static IEnumerable<JToken> Videos() { return Device.Read("catalogue.json")["videos"] ?? new JArray(); }
@@ -98,7 +99,7 @@ namespace com.braribex.mobilevr.support
                 ["playlistID"] = p["playlistID"], ["title"] = p["title"], ["thumbnailUrl"] = p["thumbnailUrl"],
                 ["description"] = p["description"], ["author"] = p["author"], ["itemCount"] = GetItemCountFromPlaylist((string)p["playlistID"])
             }));
-            return new JObject { ["Playlist"] = list }.ToString();
+            return new JObject { ["Playlist"] = list }.ToString(Formatting.None);
         }
 
         public static void GetPlaylistItemCountFromChannelIDAsync(string channelID)
