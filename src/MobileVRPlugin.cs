@@ -16,8 +16,8 @@ public class MobileVRPlugin : MonoBehaviour {
     public MobileVRSupportLib.onGetYouku360VideosWithDetail m_onGetYouku360VideosWithDetail;
     /// <summary>
     /// Pending requests are keyed by the id the plugin echoes back. An entry is removed after its
-    /// callback runs, so each callback fires at most once. A reply whose id has no entry is
-    /// ignored.
+    /// callback runs, so each callback fires at most once. A request repeated while its id is
+    /// pending adds its callback to that entry. A reply whose id has no entry is ignored.
     /// </summary>
     public Dictionary<int, MobileVRSupportLib.onGetMediaItemThumbnail> m_onGetMediaItemThumbnail_map = new Dictionary<int, MobileVRSupportLib.onGetMediaItemThumbnail>();
     public Dictionary<int, MobileVRSupportLib.onGetOriginalPhoto> m_GetOriginalPhoto_map = new Dictionary<int, MobileVRSupportLib.onGetOriginalPhoto>();
@@ -140,10 +140,10 @@ public class MobileVRPlugin : MonoBehaviour {
     void OnGetThumbnailFromUrl(string results)
     {
         Debug.Log("OnGetThumbnailFromUrl: " + results);
-        int key = int.Parse(results);
-        if (m_GetThumbnailFromUrl_map != null && m_GetThumbnailFromUrl_map.ContainsKey(key))
+        if (results != null && results.Length > 0)
         {
-            if (results != null && results.Length > 0)
+            int key = int.Parse(results);
+            if (m_GetThumbnailFromUrl_map != null && m_GetThumbnailFromUrl_map.ContainsKey(key))
             {
 
                 byte[] data = MobileVRSupportLib.GetThumbnailFromCache(int.Parse(results));

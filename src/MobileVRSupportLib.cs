@@ -140,6 +140,10 @@ public class MobileVRSupportLib
                 obj.m_GetThumbnailFromUrl_map.Add( hash, callback );
                 YoutubeHelper.CallStatic( "getThumbnailFromUrlAsync", url );
             }
+            else
+            {
+                obj.m_GetThumbnailFromUrl_map[ hash ] += callback;
+            }
         }
     }
 
@@ -242,6 +246,10 @@ public class MobileVRSupportLib
             {
                 obj.m_onGetMediaItemThumbnail_map.Add( item.id, callback );
                 AndroidHelper.CallStatic( "getThumbnailAsync", currentContext, item.id, (int)item.type );
+            }
+            else
+            {
+                obj.m_onGetMediaItemThumbnail_map[ item.id ] += callback;
             }
         }
 #endif

@@ -268,7 +268,7 @@ public class TransportControls : MonoBehaviour
                 button360.SetActive(false);
 
                 // Stereo 360 needs a second target slot. The left and right surfaces replace the
-                // single 360 surface, one per slot.
+                // single 360 surface, one per slot. A mono video hides them and clears slot 1.
                 if(mIs360VR && mediaPlayerControl.m_TargetMaterial != null && mediaPlayerControl.m_TargetMaterial.Length > 1)
                 {
                     video360Surface.SetActive(false);
@@ -277,6 +277,12 @@ public class TransportControls : MonoBehaviour
 
                     mediaPlayerControl.m_TargetMaterial[0] = video360Surface_Stereo_L;
                     mediaPlayerControl.m_TargetMaterial[1] = video360Surface_Stereo_R;
+                }
+                else if (mediaPlayerControl.m_TargetMaterial != null && mediaPlayerControl.m_TargetMaterial.Length > 1)
+                {
+                    video360Surface_Stereo_L.SetActive(false);
+                    video360Surface_Stereo_R.SetActive(false);
+                    mediaPlayerControl.m_TargetMaterial[1] = null;
                 }
                 break;
 

@@ -4,8 +4,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Shows a video list as pages of thumbnail buttons under this transform. Every fetch first
-/// destroys the old pages, and each async callback rebuilds them and then calls SetFirstPage, so
-/// only one result set is ever shown.
+/// destroys the old pages, and each async callback destroys them again before it rebuilds them and
+/// calls SetFirstPage, so only one result set is ever shown, even when an earlier fetch's reply
+/// comes in after a new fetch has started.
 /// </summary>
 public class YoutubePageController : PageController
 {
@@ -95,6 +96,7 @@ public class YoutubePageController : PageController
                     }
                     isNetworkConnected = true;
                 }
+                www.Dispose();
             }
             // Yields every pass so the endless loop never stalls the frame.
             yield return new WaitForEndOfFrame();
@@ -150,6 +152,7 @@ public class YoutubePageController : PageController
         MobileVRSupportLib.GetPlaylistInChannelAsync(channelID,
         delegate (List<Playlist> playlist)
         {
+            DestroyPreviousPages();
             if (playlist != null)
             {
                 // Rounds up so a partly filled last page still gets its own page.
@@ -258,6 +261,7 @@ public class YoutubePageController : PageController
         delegate (List<Video> videos) 
         {
             spinner.Stop();
+            DestroyPreviousPages();
             if (videos != null)
             {
                 numberOfPages = Mathf.CeilToInt((float)videos.Count / (float)itemsPerPage);
@@ -312,10 +316,13 @@ public class YoutubePageController : PageController
     {
         spinner.Play();
         DestroyPreviousPages();
+        this.currentChannel = string.Empty;
+        this.currentKeyword = string.Empty;
 
         MobileVRSupportLib.GetYouku360VideosWithDetailMaxcountAsync(YOUTUBE_VIDEO_COUNT, 
         delegate (List<Video> lists) {
             spinner.Stop();
+            DestroyPreviousPages();
             videos = lists;
 
             if (videos != null)

@@ -114,6 +114,9 @@ public class JobTests : AppTest
         Run("Canvas/VideoView SearchYoutubeVideos LAKE");
         Assert.Equal("Northern lights", Get<Text>("Canvas/VideoView/2/0/Title").text);
         Assert.True(Get<YoutubeVideoButton>("Canvas/VideoView/2/0").is360);
+        Get<YoutubePageController>("Canvas/VideoView").GetAllYoukuVideos();
+        Run("Canvas/VideoView SearchYoutubeVideos pasta");
+        Assert.Equal("Cooking pasta", Commands.Find("Canvas/VideoView").GetComponentsInChildren<YoutubeVideoButton>(true).Single().video.title);
     }
 
     [Fact]

@@ -61,7 +61,7 @@ public class RuleTests : AppTest
         Engine.Frame();
         Engine.SendMessage("MobileVRPlugin", "OnGetThumbnailAsync", photo.id.ToString());
         Engine.Frame();
-        Assert.Equal(1, thumbnails);
+        Assert.Equal(11, thumbnails);
 
         List<MediaItem> photos = null, videos = null;
         List<Video> found = null;
@@ -121,6 +121,10 @@ public class RuleTests : AppTest
         Assert.Equal(new[] { controls.video360Surface_Stereo_L, controls.video360Surface_Stereo_R }, targets);
         controls.SwitchSurfaceType(VideoSurfaceType.Video2D);
         Assert.Equal(new[] { controls.video2DSurface, null }, targets);
+        Assert.False(controls.video360Surface_Stereo_L.activeSelf || controls.video360Surface_Stereo_R.activeSelf);
+        controls.SetData(null, VideoSurfaceType.Video360, true);
+        controls.SetData(null, VideoSurfaceType.Video360, false);
+        Assert.Equal(new[] { controls.video360Surface, null }, targets);
         Assert.False(controls.video360Surface_Stereo_L.activeSelf || controls.video360Surface_Stereo_R.activeSelf);
 
         controls.mediaPlayerControl.m_TargetMaterial = targets = new GameObject[1];

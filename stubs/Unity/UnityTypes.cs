@@ -234,7 +234,7 @@ namespace UnityEngine
     /// A GET through .NET's client, honouring http_proxy. It finishes before the constructor returns;
     /// error is set only when no answer came.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public bool isDone { get; private set; }
         public string error { get; private set; }
@@ -255,5 +255,8 @@ namespace UnityEngine
             }
             isDone = true;
         }
+
+        /// <summary>The request is over once answered; nothing is left to release.</summary>
+        public void Dispose() { }
     }
 }
