@@ -28,8 +28,8 @@ public class UpdateCubeTexCoordL : MonoBehaviour
 		}
 		else {
 			
-			GetComponent<Renderer>().material.SetTextureOffset ("_MainTex", new Vector2 (0, 0.5f));
-			GetComponent<Renderer>().material.SetTextureScale("_MainTex", new Vector2(1.0f, 0.5f));
+			GetComponent<Renderer>().material.SetTextureOffset ("_MainTex", new Vector2 (ZERO, HALF));
+			GetComponent<Renderer>().material.SetTextureScale("_MainTex", new Vector2(ONE, HALF));
 		}
 		mesh.uv = uvs;
 

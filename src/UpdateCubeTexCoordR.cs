@@ -27,8 +27,8 @@ public class UpdateCubeTexCoordR : MonoBehaviour {
 			uvs [2].x = ONE;
 		} else {
 			// Samples v 0 to 0.5, the half the left eye skips.
-			GetComponent<Renderer> ().material.SetTextureOffset ("_MainTex", new Vector2 (0, 0));
-			GetComponent<Renderer>().material.SetTextureScale("_MainTex", new Vector2(1.0f, 0.5f));
+			GetComponent<Renderer> ().material.SetTextureOffset ("_MainTex", new Vector2 (ZERO, ZERO));
+			GetComponent<Renderer>().material.SetTextureScale("_MainTex", new Vector2(ONE, HALF));
 		}
 
 		mesh.uv = uvs;		
