@@ -12,7 +12,7 @@ public class GalleryButton: MonoBehaviour {
         // The callback only stores bytes. The setter raises dataReady, and Update builds the
         // texture later.
         MobileVRSupportLib.GetMediaItemThumbnailAsync(mediaItem,(byte[] thumbnail) =>{
-            mediaItem.thumbmail = thumbnail;
+            mediaItem.thumbnail = thumbnail;
         });
 	}
 	
@@ -30,11 +30,11 @@ public class GalleryButton: MonoBehaviour {
     private void DoSetThumbnail() {
         isThumbnailDisplayed = true;
         // If the callback stored null, this getter fetches again through GetMediaItemThumbnail.
-        byte[] thumbnail = mediaItem.thumbmail;
+        byte[] thumbnail = mediaItem.thumbnail;
         if (thumbnail != null) {
             // Raw data must fill 256x256 ARGB32, which is 256*256*4 = 262144 bytes.
             texture = new Texture2D(256, 256, TextureFormat.ARGB32, false);
-            texture.LoadRawTextureData(mediaItem.thumbmail);
+            texture.LoadRawTextureData(mediaItem.thumbnail);
             texture.Apply();
             Sprite sp = Sprite.Create(texture, new Rect(0,0, texture.width, texture.height),new Vector2(0.5f,0.5f));
             GetComponent<Image>().sprite = sp;
@@ -51,9 +51,9 @@ public class GalleryButton: MonoBehaviour {
             GameObject videoPlane = GameObject.Find("VideoPlane");
             MeshRenderer renderer = videoPlane.GetComponentInChildren<MeshRenderer>();
             renderer.enabled = true;
-            MediaPlayerCtrl vi = videoPlane.GetComponent<MediaPlayerCtrl>();
-            Debug.Log("VideoPlane:" + vi);
-            vi.Load(path);           
+            MediaPlayerCtrl player = videoPlane.GetComponent<MediaPlayerCtrl>();
+            Debug.Log("VideoPlane:" + player);
+            player.Load(path);           
         } else {
             MobileVRSupportLib.GetOriginalPhotoAsync(mediaItem, (byte[] photo) =>{
                 // LoadImage resizes this 2x2 texture to the decoded photo.

@@ -59,9 +59,9 @@ public class LauncherGallery: MonoBehaviour {
         
 
         foreach (MediaItem item in mediaList) {
-            GameObject tempPhotoButton = Instantiate(appButtonPrefab, transform.position, transform.rotation) as GameObject;
-            tempPhotoButton.GetComponent<GalleryButton>().mediaItem = item;
-            tempPhotoButton.transform.SetParent(transform);
+            GameObject galleryButton = Instantiate(appButtonPrefab, transform.position, transform.rotation) as GameObject;
+            galleryButton.GetComponent<GalleryButton>().mediaItem = item;
+            galleryButton.transform.SetParent(transform);
         }
     }
 }

@@ -10,7 +10,7 @@ public class MediaItem {
     public string folderPath;    
 
     /// <summary>
-    /// Set by either thumbmail accessor, even when the thumbnail is null.
+    /// Set by either thumbnail accessor, even when the thumbnail is null.
     /// </summary>
     public bool dataReady;
     private byte[] thumbnailLocal;
@@ -25,7 +25,7 @@ public class MediaItem {
         this.folderPath = item.folderPath;
     }
 
-    public byte[] thumbmail {
+    public byte[] thumbnail {
         get {
             // While the thumbnail is null, every read fetches it synchronously.
             if (thumbnailLocal == null) {

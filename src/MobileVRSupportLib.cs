@@ -178,13 +178,13 @@ public class MobileVRSupportLib
     {
         string result = AndroidHelper.CallStatic<string>( "getPhotoFromDevice", currentContext );
         Debug.Log( result );
-        DeviceItemList packagelist = JsonUtility.FromJson<DeviceItemList>( result );
-        if( packagelist != null )
+        DeviceItemList itemlist = JsonUtility.FromJson<DeviceItemList>( result );
+        if( itemlist != null )
         {
             List<MediaItem> newlist = new List<MediaItem>();
-            foreach( DeviceItem pack in packagelist.media )
+            foreach( DeviceItem item in itemlist.media )
             {
-                newlist.Add( new MediaItem( pack, MediaType.Photo ) );
+                newlist.Add( new MediaItem( item, MediaType.Photo ) );
             }
             return newlist;
         }
@@ -217,13 +217,13 @@ public class MobileVRSupportLib
     {
         string result = AndroidHelper.CallStatic<string>( "getVideoFromDevice", currentContext );
         Debug.Log( result );
-        DeviceItemList packagelist = JsonUtility.FromJson<DeviceItemList>( result );
-        if( packagelist != null )
+        DeviceItemList itemlist = JsonUtility.FromJson<DeviceItemList>( result );
+        if( itemlist != null )
         {
             List<MediaItem> newlist = new List<MediaItem>();
-            foreach( DeviceItem pack in packagelist.media )
+            foreach( DeviceItem item in itemlist.media )
             {
-                newlist.Add( new MediaItem( pack, MediaType.Video ) );
+                newlist.Add( new MediaItem( item, MediaType.Video ) );
             }
             return newlist;
         }
@@ -380,7 +380,7 @@ public class MobileVRSupportLib
                 Video myvideo = new Video();
                 myvideo.videoId = node.ContainsKey( "videoId" ) ? (string)node[ "videoId" ] : string.Empty;
                 myvideo.title = node.ContainsKey( "title" ) ? (string)node[ "title" ] : string.Empty;
-                myvideo.thumbnailUrl = node.ContainsKey( "thumbnailUrl" ) ? (string)node[ "thumbnailUrl" ] : string.Empty; ;
+                myvideo.thumbnailUrl = node.ContainsKey( "thumbnailUrl" ) ? (string)node[ "thumbnailUrl" ] : string.Empty;
                 myvideo.videoDescription = node.ContainsKey( "videoDescription" ) ? (string)node[ "videoDescription" ] : string.Empty;
                 myvideo.author = node.ContainsKey( "author" ) ? (string)node[ "author" ] : string.Empty;
                 myvideo.likeCount = node.ContainsKey( "likeCount" ) ? Convert.ToInt32( (long)node[ "likeCount" ] ) : 0;
@@ -571,14 +571,14 @@ public class MobileVRSupportLib
             foreach( object obj2 in listobj )
             {
                 Dictionary<string, object> node = (Dictionary<string, object>)obj2;
-                Playlist myvideo = new Playlist();
-                myvideo.playlistId = (string)node[ "playlistID" ];
-                myvideo.title = (string)node[ "title" ];
-                myvideo.thumbnailUrl = (string)node[ "thumbnailUrl" ];
-                myvideo.description = (string)node[ "description" ];
-                myvideo.author = (string)node[ "author" ];
-                myvideo.itemCount = Convert.ToInt32( (long)node[ "itemCount" ] );
-                newlist.Add( myvideo );
+                Playlist myplaylist = new Playlist();
+                myplaylist.playlistId = (string)node[ "playlistID" ];
+                myplaylist.title = (string)node[ "title" ];
+                myplaylist.thumbnailUrl = (string)node[ "thumbnailUrl" ];
+                myplaylist.description = (string)node[ "description" ];
+                myplaylist.author = (string)node[ "author" ];
+                myplaylist.itemCount = Convert.ToInt32( (long)node[ "itemCount" ] );
+                newlist.Add( myplaylist );
             }
         }
         catch( Exception ex )
@@ -604,9 +604,8 @@ public class MobileVRSupportLib
     {
         if( mediaControlRef == null )
         {
-            GameObject oTestCube = GameObject.Find( "Sphere" );
-            MeshRenderer oTestRender = oTestCube.GetComponentInChildren<MeshRenderer>();
-            mediaControlRef = oTestCube.GetComponent<MediaPlayerCtrl>();
+            GameObject sphere = GameObject.Find( "Sphere" );
+            mediaControlRef = sphere.GetComponent<MediaPlayerCtrl>();
         }
         return mediaControlRef;
     }
@@ -631,7 +630,7 @@ public class MobileVRSupportLib
         getMediaPlayerCtrl().Pause();
     }
 
-    public static void VideoSeeK( int time )
+    public static void VideoSeek( int time )
     {
         getMediaPlayerCtrl().SeekTo( time );
     }
@@ -679,7 +678,7 @@ public class MobileVRSupportLib
         } ), new MediaPlayerCtrl.VideoEnd( delegate ()
         {
 
-        } ), new MediaPlayerCtrl.VideoError( delegate ( MediaPlayerCtrl.MEDIAPLAYER_ERROR errorCodea, MediaPlayerCtrl.MEDIAPLAYER_ERROR errorCodeExtra )
+        } ), new MediaPlayerCtrl.VideoError( delegate ( MediaPlayerCtrl.MEDIAPLAYER_ERROR errorCode, MediaPlayerCtrl.MEDIAPLAYER_ERROR errorCodeExtra )
         {
 
         } ), new MediaPlayerCtrl.VideoFirstFrameReady( delegate ()

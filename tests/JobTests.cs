@@ -291,7 +291,7 @@ public class JobTests : AppTest
         Assert.Equal(500, MobileVRSupportLib.VideoGetCurrentSeekPosition());
         MobileVRSupportLib.VideoSetSeekBarPosition(0.75f);
         Assert.Equal(0.75f, MobileVRSupportLib.VideoGetSeekBarPosition());
-        MobileVRSupportLib.VideoSeeK(1000);
+        MobileVRSupportLib.VideoSeek(1000);
         MobileVRSupportLib.VideoPause();
         Run("wait 1");
         Assert.Equal(1000, MobileVRSupportLib.VideoGetCurrentSeekPosition());
