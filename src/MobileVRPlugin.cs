@@ -146,7 +146,7 @@ public class MobileVRPlugin : MonoBehaviour {
             if (m_GetThumbnailFromUrl_map != null && m_GetThumbnailFromUrl_map.ContainsKey(key))
             {
 
-                byte[] data = MobileVRSupportLib.GetThumbnailFromCache(int.Parse(results));
+                byte[] data = MobileVRSupportLib.GetThumbnailFromCache(key);
 
                 MobileVRSupportLib.onGetThumbnailFromUrl callback = m_GetThumbnailFromUrl_map[key];
                 callback(data);

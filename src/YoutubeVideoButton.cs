@@ -28,8 +28,6 @@ public class YoutubeVideoButton : Item
         image.texture = blackTexture;
         text.text = video.title;
 
-        image.texture = blackTexture;
-
         spinner.Play();
         MobileVRSupportLib.GetThumbnailAsync(video.thumbnailUrl,
         delegate (byte[] icon)

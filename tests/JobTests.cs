@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of the plan, each run through the example's scene as a user would.</summary>
+/// <summary>One test for each thing the app does, each run through the example's scene as a user would.</summary>
 public class JobTests : AppTest
 {
     static readonly Color orange = new Color(1, 0.6f, 0);

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules, branches and error paths that the jobs rest on.</summary>
+/// <summary>The rules, branches and error paths that the app's features rest on.</summary>
 public class RuleTests : AppTest
 {
     string[] Titles() { return Commands.Find("Canvas/VideoView").GetComponentsInChildren<YoutubeVideoButton>(true).Select(b => b.video.title).ToArray(); }
